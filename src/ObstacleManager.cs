@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Scatters obstacles at random points along the track at scene start.
+/// </summary>
+public class ObstacleManager : MonoBehaviour {
+    public GameObject obstacle;
+    public int numberOfObstacles;
+
+    private void Start() {
+        Spline spline = GameManager.Level.spline;
+
+        for (int i = 0; i < numberOfObstacles; i++) {
+            Vector3 enemySpawnPoint = spline.GetPositionOnSpline(Random.value);
+
+            // The unit-sphere offset moves each obstacle up to 1 unit off the spline line.
+            enemySpawnPoint += Random.insideUnitSphere;
+
+            var tempEnemy = Instantiate(
+                obstacle,
+                enemySpawnPoint,
+                Quaternion.identity) as GameObject;
+
+            tempEnemy.transform.parent = transform;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behaviour yet.
+/// </summary>
+public class SideStepper : MonoBehaviour {
+    // Use this for initialization
+    void Start() {
+    }
+
+    // Update is called once per frame
+    void Update() {
+    }
+}
