@@ -38,6 +38,8 @@ public abstract class LevelManager : MonoBehaviour {
 
     private bool paused;
 
+    private bool completing;
+
     private void Awake() {
         // Awake pauses the game, so the level waits until StartLevel unpauses it.
         HOTween.Init(true, true, true);
@@ -71,10 +73,13 @@ public abstract class LevelManager : MonoBehaviour {
 
     // Update is called once per frame
     private void Update() {
-        // While complete, this starts another CompleteLevel coroutine every frame until the scene
-        // changes.
+        // Once complete, whether the time ran out or the player died, CompleteLevel is started a
+        // single time and the level stops updating.
         if (levelComplete) {
-            StartCoroutine(CompleteLevel());
+            if (!completing) {
+                completing = true;
+                StartCoroutine(CompleteLevel());
+            }
             return;
         }
 
@@ -89,7 +94,6 @@ public abstract class LevelManager : MonoBehaviour {
         if (timeLimit) {
             if (time <= 0 && !levelComplete && !player.isDead()) {
                 levelComplete = true;
-                StartCoroutine(CompleteLevel());
             }
             
             if (time > 0) {
@@ -172,7 +176,7 @@ public abstract class LevelManager : MonoBehaviour {
                 // Adjusts the player's parameter after it wraps past the end of the loop, so it
                 // can be compared with the unwrapped stop point.
                 if (unwrappedPlayerTimeParam < playerTimeParam) {
-                    unwrappedPlayerTimeParam = 1 - playerTimeParam + unwrappedPlayerTimeParam;
+                    unwrappedPlayerTimeParam = 1 + unwrappedPlayerTimeParam;
                 }
 
                 if (unwrappedPlayerTimeParam > unwrappedCameraStopTimeParam) {
