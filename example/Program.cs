@@ -109,7 +109,7 @@ public static class Scenes
 		return enemy;
 	}
 
-	static void Level<T>(bool timed, string instructions) where T : LevelManager
+	public static void Level<T>(bool timed, string instructions) where T : LevelManager
 	{
 		Spline spline = Track(80, 12);
 		Tunnel(spline, 120);
@@ -126,7 +126,6 @@ public static class Scenes
 		obstacle.gameObject.layer = LayerMask.NameToLayer("Obstacle");
 
 		var player = Add<Player>("Player");
-		player.transform.position = spline.GetPositionOnSpline(0) + spline.GetOrientationOnSpline(0) * new Vector3(0, -1, 0);
 		player.GetComponent<WallRiderMotor>().hoverHeight = 0.5f;
 		player.gameObject.AddComponent<SphereCollider>().radius = 0.75f;
 		var animation = Add<SkinnedMeshRenderer>("WBCMesh", player.transform).gameObject.AddComponent<Animation>();
@@ -155,6 +154,8 @@ public static class Scenes
 		var ghost = Add<Ghost>("Ghost", player.transform);
 		ghost.primaryBullet = ghost.secondaryBullet = ghost.tertiaryBullet = ghostBullet;
 		player.specialWeapons = new Weapon[] { triple, side, boltWeapon, ghost };
+		// Placed once its children hang under it, so they move with it.
+		player.transform.position = spline.GetPositionOnSpline(0) + spline.GetOrientationOnSpline(0) * new Vector3(0, -1, 0);
 
 		var level = Add<T>("Level");
 		level.spline = spline;
@@ -232,6 +233,8 @@ public static class Program
 		Scenes.Register();
 		Engine.Reset();
 		Engine.Load(args.Length > 0 ? string.Join(" ", args) : "Main Menu");
+		// The first frame is shown before any input, as in Unity.
+		Engine.Frame();
 		Print();
 		string line;
 		while (!Engine.Quit && (line = Console.ReadLine()) != null)

@@ -179,6 +179,10 @@ namespace UnityEngine
 				for (int k = g * Group; k < Math.Min(triangles, (g + 1) * Group); k++)
 				{
 					Vector3 a = v[t[k * 3]], e1 = v[t[k * 3 + 1]] - a, e2 = v[t[k * 3 + 2]] - a;
+					// As in Unity, a face is hit only from the side its winding faces.
+					Vector3 n = Vector3.Cross(e1, e2);
+					if (Vector3.Dot(n, d) >= 0)
+						continue;
 					Vector3 p = Vector3.Cross(d, e2);
 					float det = Vector3.Dot(e1, p);
 					if (Math.Abs(det) < 1e-8f)
@@ -188,10 +192,7 @@ namespace UnityEngine
 					if (u < 0 || w < 0 || u + w > 1 || along < 0 || along >= distance)
 						continue;
 					distance = along;
-					normal = Vector3.Cross(e1, e2).normalized;
-					// The face is seen from the ray's side.
-					if (Vector3.Dot(normal, d) > 0)
-						normal = -normal;
+					normal = n.normalized;
 				}
 			}
 			normal = transform.rotation * normal;

@@ -60,6 +60,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.persistent).ToList())
 				g.Destroy();
 			Application.loadedLevelName = name;
+			drawn.Clear();
 			building = true;
 			try { scenes[name](); }
 			finally { building = false; }
