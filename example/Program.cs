@@ -243,6 +243,7 @@ public static class Program
 			if (line.Length == 0 || line.StartsWith("#"))
 				continue;
 			Engine.Release();
+			string scene = Application.loadedLevelName;
 			string[] words = line.Split(' ');
 			int frames;
 			if (words[0] == "click")
@@ -267,6 +268,9 @@ public static class Program
 				Console.WriteLine("? " + line);
 				continue;
 			}
+			// A scene just loaded is shown after its first frame, as in Unity.
+			if (scene != Application.loadedLevelName)
+				Engine.Frame();
 			Print();
 		}
 	}
