@@ -128,11 +128,7 @@ public static class Scenes
 		var player = Add<Player>("Player");
 		player.GetComponent<WallRiderMotor>().hoverHeight = 0.5f;
 		player.gameObject.AddComponent<SphereCollider>().radius = 0.75f;
-		var animation = Add<SkinnedMeshRenderer>("WBCMesh", player.transform).gameObject.AddComponent<Animation>();
-		animation.AddClip("Open", 0.3f);
-		animation.AddClip("Close", 0.3f);
-		animation.AddClip("Chew", 0.5f);
-		animation.AddClip("Release", 0.3f);
+		Add<SkinnedMeshRenderer>("WBCMesh", player.transform).gameObject.AddComponent<Animation>();
 		player.explosion = Add<ParticleSystem>("Explosion", player.transform);
 		player.bloodEmitter = Add<ParticleEmitter>("Blood", player.transform);
 		player.bloodRenderer = player.bloodEmitter.gameObject.AddComponent<ParticleRenderer>();

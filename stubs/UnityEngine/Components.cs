@@ -69,32 +69,22 @@ namespace UnityEngine
 	public class AudioSource : Component
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
 		/// <summary>The last clip played with PlayOneShot (the stand-in's record of what was heard).</summary>
 		public AudioClip lastOneShot;
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		// Nothing is heard: the source keeps the clip it plays.
+		public void Play() { }
+		public void Stop() { }
 		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
 	}
 
-	/// <summary>Clips have a name and a length (AddClip); a clip plays for its length in scaled time.</summary>
+	/// <summary>Clips are blank placeholders of one fixed length, played in scaled time.</summary>
 	public class Animation : Component
 	{
-		Dictionary<string, float> clips = new Dictionary<string, float>();
+		const float ClipLength = 0.3f;
 		float end;
 
-		public void AddClip(string name, float length) { clips[name] = length; }
-
-		public bool Play(string name)
-		{
-			float length;
-			if (!clips.TryGetValue(name, out length))
-				return false;
-			end = Time.time + length;
-			return true;
-		}
-
+		public void Play(string name) { end = Time.time + ClipLength; }
 		public void CrossFade(string name) { Play(name); }
 		public bool isPlaying { get { return Time.time < end; } }
 	}
@@ -270,7 +260,7 @@ namespace UnityEngine
 					b.Message("OnTriggerEnter", other);
 		}
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = ~0)
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = ~(1 << 2))
 		{
 			var hits = new List<RaycastHit>();
 			Vector3 dir = direction.normalized;

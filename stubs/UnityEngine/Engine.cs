@@ -49,16 +49,18 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			Random.seed = seed;
 			Release();
+			Input.last.Clear();
 			Quit = false;
 			pendingLevel = null;
 		}
 
 		/// <summary>Loads a scene at once: every object not kept by DontDestroyOnLoad goes, the new
-		/// scene is built, then awoken, then told OnLevelWasLoaded.</summary>
+		/// scene is built and awoken, then the survivors are told OnLevelWasLoaded.</summary>
 		public static void Load(string name)
 		{
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.persistent).ToList())
 				g.Destroy();
+			List<MonoBehaviour> survivors = Live(false);
 			Application.loadedLevelName = name;
 			drawn.Clear();
 			building = true;
@@ -66,7 +68,8 @@ namespace UnityEngine
 			finally { building = false; }
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList())
 				g.AwakeTree();
-			Send("OnLevelWasLoaded", sceneNames.IndexOf(name));
+			foreach (MonoBehaviour b in survivors)
+				b.Message("OnLevelWasLoaded", sceneNames.IndexOf(name));
 		}
 
 		/// <summary>Holds a button ("Fire1"), sets an axis ("Horizontal=-1") or presses a key ("P") for the next frame.</summary>
@@ -99,11 +102,11 @@ namespace UnityEngine
 				.Where(b => b.awoken && (b.started || !startedOnly)).ToList();
 		}
 
-		static void Send(string message, params object[] args)
+		static void Send(string message)
 		{
-			foreach (MonoBehaviour b in Live(message != "OnLevelWasLoaded"))
+			foreach (MonoBehaviour b in Live())
 				if (b && b.gameObject.activeInHierarchy)
-					b.Message(message, args);
+					b.Message(message);
 		}
 
 		/// <summary>One frame of 1/60 s, scaled by Time.timeScale.</summary>

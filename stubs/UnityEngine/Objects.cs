@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object o, float delay = 0)
 		{
-			Engine.destroys.Add(new KeyValuePair<float, GameObject>(Time.time + delay, o as GameObject ?? ((Component)o).gameObject));
+			Engine.destroys.Add(new KeyValuePair<float, GameObject>(Time.time + delay, (GameObject)o));
 		}
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -51,7 +51,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object o)
 		{
-			(o as GameObject ?? ((Component)o).gameObject).persistent = true;
+			((GameObject)o).persistent = true;
 		}
 
 		public override bool Equals(object o) { return base.Equals(o); }
