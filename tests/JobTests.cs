@@ -69,12 +69,13 @@ public class JobTests : Play
 		float start = p.motor.TimeParam;
 		Run(60);
 		Assert.InRange((p.motor.TimeParam - start) * spline.Length, 9.5f, 10.5f);
-		Vector3 centre = spline.GetPositionOnSpline(p.motor.TimeParam);
-		Assert.InRange(Vector3.Distance(centre, p.transform.position), 3.4f, 3.6f);
-		Assert.InRange(Vector3.Angle(p.transform.up, centre - p.transform.position), 0, 20);
 		Vector3 side = p.motor.RelativeSplineToEntity;
 		Run(30, "Horizontal=1");
 		Assert.InRange(Vector3.Angle(side, p.motor.RelativeSplineToEntity), 60, 180);
+		Run(30);
+		Vector3 centre = spline.GetPositionOnSpline(p.motor.TimeParam);
+		Assert.InRange(Vector3.Distance(centre, p.transform.position), 3.4f, 3.6f);
+		Assert.InRange(Vector3.Angle(p.transform.up, centre - p.transform.position), 0, 20);
 		TunnelCamera camera = Find<TunnelCamera>();
 		Assert.InRange(Vector3.Distance(camera.transform.position, p.transform.position), 3.5f, 4.5f);
 		Run(1, "C");
