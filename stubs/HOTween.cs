@@ -157,21 +157,18 @@ namespace Holoville.HOTween
 
 		static Runner runner;
 
-		static List<Tweener> Tweens
+		static List<Tweener> Tweens()
 		{
-			get
+			if (!runner)
 			{
-				if (!runner)
-				{
-					var go = new GameObject("HOTween");
-					UnityEngine.Object.DontDestroyOnLoad(go);
-					runner = go.AddComponent<Runner>();
-				}
-				return runner.tweens;
+				var go = new GameObject("HOTween");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				runner = go.AddComponent<Runner>();
 			}
+			return runner.tweens;
 		}
 
-		public static void Init(bool permanentInstance, bool renameInstance, bool allowOverwriteManager) { Tweens.Count(); }
+		public static void Init(bool permanentInstance, bool renameInstance, bool allowOverwriteManager) { Tweens(); }
 
 		public static Tweener To(object target, float duration, string propName, object endValue)
 		{
@@ -181,19 +178,19 @@ namespace Holoville.HOTween
 		public static Tweener To(object target, float duration, TweenParms parms)
 		{
 			var tween = new Tweener(target, duration, parms);
-			Tweens.Add(tween);
+			Tweens().Add(tween);
 			return tween;
 		}
 
 		public static void Kill()
 		{
-			foreach (Tweener tween in Tweens)
+			foreach (Tweener tween in Tweens())
 				tween.Kill();
 		}
 
 		public static List<Tweener> GetTweenersByTarget(object target, bool includeNestedTweens)
 		{
-			return Tweens.Where(t => !t.killed && t.target == target).ToList();
+			return Tweens().Where(t => !t.killed && t.target == target).ToList();
 		}
 	}
 }
