@@ -220,7 +220,7 @@ namespace UnityEngine
 
 		static IEnumerable<T> Live<T>() where T : Collider
 		{
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c.enabled);
+			return Engine.Active().OfType<T>().Where(c => c.enabled);
 		}
 
 		/// <summary>Moves the rigidbodies, then sends OnTriggerEnter to both sides of each pair of
@@ -228,7 +228,7 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.deltaTime;
-			foreach (Rigidbody body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>())
+			foreach (Rigidbody body in Engine.Active().OfType<Rigidbody>())
 			{
 				body.velocity += (body.force / body.mass + (body.useGravity ? new Vector3(0, -9.81f, 0) : Vector3.zero)) * dt;
 				body.position += body.velocity * dt;

@@ -96,9 +96,15 @@ namespace UnityEngine
 		/// <summary>Clicks the OnGUI button with that text in the next frame.</summary>
 		public static void Click(string text) { click = text; }
 
+		/// <summary>The components of the objects that are active in the hierarchy.</summary>
+		internal static IEnumerable<Component> Active()
+		{
+			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components);
+		}
+
 		static List<MonoBehaviour> Live(bool startedOnly = true)
 		{
-			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>()
+			return Active().OfType<MonoBehaviour>()
 				.Where(b => b.awoken && (b.started || !startedOnly)).ToList();
 		}
 

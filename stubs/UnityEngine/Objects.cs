@@ -46,7 +46,7 @@ namespace UnityEngine
 		/// <summary>Only objects that are active in the hierarchy are found, as in Unity.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
+			return Engine.Active().Where(type.IsInstanceOfType).ToArray();
 		}
 
 		public static void DontDestroyOnLoad(Object o)
