@@ -115,7 +115,7 @@ public static class Scenes
 		Tunnel(spline, 120);
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
-		var bullet = Prefab<WallRiderBullet>(prefabs, "Bullet", 0.3f, Color.white);
+		var bullet = Prefab<WallRiderBullet>(prefabs, "Bullet", 0.6f, Color.white);
 		var bolt = Prefab<BoltEmitter>(prefabs, "Bolt", 0, Color.yellow);
 		bolt.bolt = Add<LineRenderer>("BoltLine", prefabs);
 		var ghostBullet = Prefab<GhostBullet>(prefabs, "GhostBullet", 0.3f, Color.white);

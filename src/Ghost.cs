@@ -19,11 +19,11 @@ public class Ghost : Weapon
 
 		// The primary lives 1 s. The weaving pair lives timeToLive.
 		ShootWallRider(primaryBullet, forwardSpeed, 0, 0.5f, 1f);
-		WallRiderBullet secondary = ShootWallRider(primaryBullet, forwardSpeed, -secondaryHorizontalSpeed, 0.5f, timeToLive);
+		WallRiderBullet secondary = ShootWallRider(secondaryBullet, forwardSpeed, -secondaryHorizontalSpeed, 0.5f, timeToLive);
 		// Starts at -10 and is driven to +10 and back forever, which makes the bullet weave.
 		// GhostBullet.Stop kills this tween.
 		HOTween.To (secondary.motor, secondaryPeriod, new TweenParms ().Prop ("HorizontalSpeed", secondaryHorizontalSpeed).Loops (-1, LoopType.YoyoInverse));
-		WallRiderBullet tertiary = ShootWallRider(primaryBullet, forwardSpeed, secondaryHorizontalSpeed, 0.5f, timeToLive);
+		WallRiderBullet tertiary = ShootWallRider(tertiaryBullet, forwardSpeed, secondaryHorizontalSpeed, 0.5f, timeToLive);
 		// The mirror image of the previous bullet, so the pair cross each other.
 		HOTween.To (tertiary.motor, secondaryPeriod, new TweenParms ().Prop ("HorizontalSpeed", -secondaryHorizontalSpeed).Loops (-1, LoopType.YoyoInverse));
 	}

@@ -61,14 +61,14 @@ public abstract class LevelManager : MonoBehaviour {
         player = FindObjectOfType(typeof (Player)) as Player;
         enemyManager = FindObjectOfType(typeof(EnemyManager)) as EnemyManager;
         
-        // timeLimit is read here before InitLevel sets it, so subclasses that set it in InitLevel
+        InitLevel();
+
+        // timeLimit is read here after InitLevel sets it, so subclasses that set it in InitLevel
         // still keep the inspector time.
         if (!timeLimit) {
             time = 0;
             timeLabel.text = string.Empty;
         }
-
-        InitLevel();
     }
 
     // Update is called once per frame
@@ -119,7 +119,7 @@ public abstract class LevelManager : MonoBehaviour {
                         nextRankLabel.text = ranks[currentRank];
                     }
                 }
-            } else if (currentRank == rankRequirements.Length-1) {
+            } else if (currentRank == rankRequirements.Length-1 && nextRankLabel && currentRankLabel) {
                 currentRankLabel.text = "S";
                 nextRankLabel.text = string.Empty;
             }
@@ -140,7 +140,7 @@ public abstract class LevelManager : MonoBehaviour {
         // result to S.
         GameManager.rank = new[] { "F", "C", "B", "A" }[currentRank];
 
-        if (progress >= rankRequirements[currentRank]) {
+        if (currentRank == rankRequirements.Length - 1 && progress >= rankRequirements[currentRank]) {
             GameManager.rank = "S";
         }
 

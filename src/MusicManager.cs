@@ -60,8 +60,8 @@ public class MusicManager : MonoBehaviour {
 
     public void PlayGameMusic() {     
         _musicPlayer.Stop();
-        // Always starts from the first song, but _currentSongIndex is not reset, so the next
-        // switch follows the previous index.
+        // Always starts from the first song, and the next switch goes on to the second.
+        _currentSongIndex = 0;
         _musicPlayer.clip = songs[0];
         _musicPlayer.Play();
 

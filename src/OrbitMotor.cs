@@ -125,9 +125,9 @@ public class WallRiderMotor : SplineMotor
 				targetUp = hitInfo.normal;
 				fromRotation = transform.rotation;
 				toRotation = Quaternion.LookRotation(Vector3.Cross(transform.right, transform.up), targetUp);
-				// The turn takes about 5/angle seconds, so 30° takes 0.17 s and 90° takes 0.06 s.
-				// Larger changes finish sooner.
-				rotationAdjustSpeed = Quaternion.Angle(fromRotation, toRotation) / 5.0f;
+				// The turn takes 0.2 s whatever its angle, so the small changes of a curved wall are
+				// followed as well as large ones.
+				rotationAdjustSpeed = 5.0f;
 				weight = 0;
 			}
 

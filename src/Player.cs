@@ -192,6 +192,7 @@ public class Player : MonoBehaviour
 					bloodRenderer.material.SetColor("_TintColor", enemy.Renderer.material.color);
 					HOTween.To(playerMeshRenderer.material, 1f, "color", enemy.Renderer.material.color);
 					// Replaced on every grab, paused, so special shots fade from the new colour.
+					fadeWhiteTween.Kill();
 					fadeWhiteTween = HOTween.To(playerMeshRenderer.material, 1f, new TweenParms().Prop("color", Color.white).Pause(true).Ease(EaseType.EaseInQuad));
 					// An out-of-range index keeps the previous special weapon.
 					if(enemy.specialWeapon >= 0 && enemy.specialWeapon < specialWeapons.Length)
@@ -223,6 +224,7 @@ public class Player : MonoBehaviour
 			{
 				Color newColor = playerMeshRenderer.material.color;
 				newColor.a = 0;
+				hitTween.Kill();
 				hitTween = HOTween.To(playerMeshRenderer.material, 0.05f, new TweenParms().Prop("color", newColor).Loops(2, LoopType.Yoyo).Pause().AutoKill(false).OnComplete(PostHitCallback));
 				
 				hitTween.Play();
@@ -283,7 +285,11 @@ public class Player : MonoBehaviour
 		// Rewind returns the tween to its start and leaves it paused, which lets Hit start the
 		// next flash.
 		hitTween.Rewind();
-		currentState = State.Playing;
+		// A death during the flash is kept.
+		if(currentState != State.Dying)
+		{
+			currentState = State.Playing;
+		}
 	}
 
 	IEnumerator PlayTweenForSeconds(Tweener tween, float seconds)

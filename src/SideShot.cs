@@ -6,8 +6,8 @@ public class SideShot : StandardWeapon
 	{
 		float forwardSpeed = shooter.ForwardSpeed + bulletForwardSpeed;
 		// Two bullets diverge left and right, with no centre shot.
-		ShootWallRider(bullet, forwardSpeed, -bulletSideSpeed, bulletLifeTime, 2);
-		ShootWallRider(bullet, forwardSpeed, bulletSideSpeed, bulletLifeTime, 2);
+		ShootWallRider(bullet, forwardSpeed, -bulletSideSpeed, 2, bulletLifeTime);
+		ShootWallRider(bullet, forwardSpeed, bulletSideSpeed, 2, bulletLifeTime);
 	}
 
 }

@@ -73,6 +73,7 @@ public class JobTests : Play
 		Run(30, "Horizontal=1");
 		Assert.InRange(Vector3.Angle(side, p.motor.RelativeSplineToEntity), 60, 180);
 		Run(30);
+		Assert.InRange(Vector3.Angle(p.transform.up, p.motor.targetUp), 0, 2);
 		Vector3 centre = spline.GetPositionOnSpline(p.motor.TimeParam);
 		Assert.InRange(Vector3.Distance(centre, p.transform.position), 3.4f, 3.6f);
 		Assert.InRange(Vector3.Angle(p.transform.up, centre - p.transform.position), 0, 20);
@@ -141,8 +142,10 @@ public class JobTests : Play
 		Player p = StartLevel("Level 1");
 		Only();
 		p.specialWeapons[0].Fire(p.motor);
-		Assert.Equal(3, All<WallRiderBullet>().Length);
-		Run(150);
+		Assert.All(All<WallRiderBullet>(), b => Assert.Equal(2, b.motor.hoverHeight));
+		Run(40);
+		Assert.Empty(All<WallRiderBullet>());
+		Run(110);
 		p.specialWeapons[3].Fire(p.motor);
 		GhostBullet[] ghosts = All<GhostBullet>();
 		Assert.Equal(3, ghosts.Length);
@@ -230,7 +233,10 @@ public class JobTests : Play
 	[Fact]
 	public void TouchingAnEnemyOrAnObstacleIsAHit()
 	{
+		// Its time limit unchecked in the inspector: InitLevel sets it, and the time is kept.
+		Engine.AddScene("HungerLevel", () => Scenes.Level<HungerLevelManager>(false, ""));
 		Player p = StartLevel("HungerLevel");
+		Assert.Equal("00:59", Label("Time"));
 		GameObject obstacle = All<SphereCollider>().First(c => c.gameObject.layer == LayerMask.NameToLayer("Obstacle")).gameObject;
 		Assert.Equal(4, All<SphereCollider>().Count(c => c.gameObject.layer == obstacle.layer));
 		p.motor.ForwardSpeed = 30;

@@ -86,11 +86,12 @@ public class RuleTests : Play
 	public void TheCollectionLevelSparesAHitInItsFirstTwoSeconds()
 	{
 		Player p = StartLevel("CollectionLevel");
-		Run(100);
-		GameManager.Level.RegisterPlayerHit();
+		Run(118);
+		p.gameObject.SendMessage("Hit");
 		Assert.False(p.isDead());
-		Run(30);
-		GameManager.Level.RegisterPlayerHit();
+		Run(3);
+		p.gameObject.SendMessage("Hit");
+		Run(10);
 		Assert.True(p.isDead());
 	}
 }
