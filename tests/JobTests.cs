@@ -142,6 +142,7 @@ public class JobTests : Play
 		Player p = StartLevel("Level 1");
 		Only();
 		p.specialWeapons[0].Fire(p.motor);
+		Assert.Equal(3, All<WallRiderBullet>().Length);
 		Assert.All(All<WallRiderBullet>(), b => Assert.Equal(2, b.motor.hoverHeight));
 		Run(40);
 		Assert.Empty(All<WallRiderBullet>());
