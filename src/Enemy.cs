@@ -130,7 +130,7 @@ public abstract class Enemy : MonoBehaviour {
 
     protected void Kill() {
         // Stops any tweens aimed at this component before the death animation starts.
-        List<Tweener> tweeners = HOTween.GetTweenersByTarget((object) this, false);
+        List<Tweener> tweeners = HOTween.GetTweenersByTarget(this, false);
 
         foreach (Tweener tweener in tweeners) {
             tweener.Kill();

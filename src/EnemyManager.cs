@@ -56,7 +56,7 @@ public class EnemyManager : MonoBehaviour {
             GameManager.Level.player.motor.TimeParam - 0.05f,
             0,
             1,
-            UnityEngine.WrapMode.Loop);
+            WrapMode.Loop);
 
         enemy.transform.position = GameManager.Level.spline.GetPositionOnSpline(respawnTimeParam)
                                    + Random.insideUnitSphere;

@@ -127,7 +127,7 @@ public abstract class LevelManager : MonoBehaviour {
         
         if (progressBar) {
             // The bar fills toward the current rank's threshold. Progress 3 of 6 gives 0.5.
-            progressBar.sliderValue = (float) progress / rankRequirements[currentRank];
+            progressBar.sliderValue = progress / rankRequirements[currentRank];
         }
 
         UpdateLevel();
