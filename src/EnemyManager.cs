@@ -25,22 +25,21 @@ public class EnemyManager : MonoBehaviour {
         for (int i = 0; i < enemyPrefabs.Length; i++) {
             // spawnCounts must be at least as long as enemyPrefabs, or indexing it throws.
             for (int j = 0; j < spawnCounts[i]; j++) {
-                LevelManager level = GameManager.Level;
-                Spline spline = level.spline;
+                Spline spline = GameManager.Level.spline;
                 // Random.value picks a random point along the whole loop, and the unit-sphere
                 // offset scatters enemies off the exact spline line.
                 Vector3 enemySpawnPoint = spline.GetPositionOnSpline(Random.value);
 
                 enemySpawnPoint += Random.insideUnitSphere;
 
-                var tempEnemy = Instantiate(
+                var newEnemy = Instantiate(
                     enemyPrefabs[i],
                     enemySpawnPoint,
                     Quaternion.identity) as Enemy;
 
-                enemies.Add(tempEnemy);
+                enemies.Add(newEnemy);
 
-                tempEnemy.transform.parent = transform;
+                newEnemy.transform.parent = transform;
             }
         }
     }

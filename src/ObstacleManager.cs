@@ -11,17 +11,17 @@ public class ObstacleManager : MonoBehaviour {
         Spline spline = GameManager.Level.spline;
 
         for (int i = 0; i < numberOfObstacles; i++) {
-            Vector3 enemySpawnPoint = spline.GetPositionOnSpline(Random.value);
+            Vector3 obstacleSpawnPoint = spline.GetPositionOnSpline(Random.value);
 
             // The unit-sphere offset moves each obstacle up to 1 unit off the spline line.
-            enemySpawnPoint += Random.insideUnitSphere;
+            obstacleSpawnPoint += Random.insideUnitSphere;
 
-            var tempEnemy = Instantiate(
+            var newObstacle = Instantiate(
                 obstacle,
-                enemySpawnPoint,
+                obstacleSpawnPoint,
                 Quaternion.identity) as GameObject;
 
-            tempEnemy.transform.parent = transform;
+            newObstacle.transform.parent = transform;
         }
     }
 }
