@@ -21,8 +21,8 @@ internal class ExecutionLevelManager : LevelManager {
         // An empty type list counts every kill. The match is by exact runtime type, so subclasses
         // do not count.
         if (enemy && enemyTypesToKill.Length > 0) {
-            foreach (Enemy x in enemyTypesToKill) {
-                if (Equals(x.GetType(), enemy.GetType())) {
+            foreach (Enemy enemyType in enemyTypesToKill) {
+                if (Equals(enemyType.GetType(), enemy.GetType())) {
                     progress++;
 
                     player.motor.ForwardSpeed = Math.Min(player.motor.ForwardSpeed + 1f, player.maxSpeed);

@@ -14,8 +14,8 @@ internal class HungerLevelManager : LevelManager {
     
     public override void RegisterEaten(Enemy enemy) {
         if (enemy && enemyTypesToEat.Length > 0) {
-            foreach (Enemy x in enemyTypesToEat) {
-                if (Equals(x.GetType(), enemy.GetType())) {
+            foreach (Enemy enemyType in enemyTypesToEat) {
+                if (Equals(enemyType.GetType(), enemy.GetType())) {
                     progress++;
 
                     // Eating adds 5 speed, capped at maxSpeed.
