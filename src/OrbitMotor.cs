@@ -86,10 +86,10 @@ public class WallRiderMotor : SplineMotor
 		transform.position += acrossSpline * HorizontalSpeed * Time.deltaTime;
 
 		Quaternion orientationOnSpline = spline.GetOrientationOnSpline(TimeParam);
-		Vector3 planarForward = transform.position - spline.GetPositionOnSpline(TimeParam);
+		Vector3 splineToEntity = transform.position - spline.GetPositionOnSpline(TimeParam);
 		// The direction is re-derived after the sideways step, so horizontal speed moves the
 		// entity around the tunnel.
-		Vector3 relativePosition = Quaternion.Inverse (orientationOnSpline) * planarForward.normalized;
+		Vector3 relativePosition = Quaternion.Inverse (orientationOnSpline) * splineToEntity.normalized;
 		
 		RelativeSplineToEntity = relativePosition;
 		// World speed is converted to parameter: 10 units/s on a 500-long spline is 0.02 per
@@ -98,9 +98,9 @@ public class WallRiderMotor : SplineMotor
 
 		TimeParam = SplineUtils.WrapValue(TimeParam, 0, 1, WrapMode.Loop);
 
-		Quaternion osInFrame = spline.GetOrientationOnSpline(TimeParam);
+		Quaternion newOrientationOnSpline = spline.GetOrientationOnSpline(TimeParam);
 
-		Vector3 inFrame = (osInFrame * RelativeSplineToEntity);
+		Vector3 inFrame = (newOrientationOnSpline * RelativeSplineToEntity);
 		inFrame.Normalize();
 
 		// This sits one unit from the centre. The raycast below then moves the entity onto the
